@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 string path = Path.Combine(Environment.GetEnvironmentVariable("XDG_RUNTIME_DIR"), "discord-ipc-0");
 File.Delete(path);
-using Socket listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
+Socket listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
 listener.Bind(new UnixDomainSocketEndPoint(path));
 listener.Listen();
 Console.WriteLine($"Listening on {path}");
@@ -17,15 +17,13 @@ Console.WriteLine($"Listening on {path}");
 while (true)
 {
     using NetworkStream stream = new NetworkStream(listener.Accept(), true);
-    byte[] header = new byte[8];
+    BinaryReader reader = new BinaryReader(stream);
     try
     {
-        while (stream.ReadAtLeast(header, 8, false) == 8)
+        while (true)
         {
-            int opcode = BinaryPrimitives.ReadInt32LittleEndian(header);
-            byte[] body = new byte[BinaryPrimitives.ReadInt32LittleEndian(header.AsSpan(4))];
-            stream.ReadExactly(body);
-            string json = Encoding.UTF8.GetString(body);
+            int opcode = reader.ReadInt32();
+            string json = Encoding.UTF8.GetString(reader.ReadBytes(reader.ReadInt32()));
             Console.WriteLine($"{opcode} {json}");
 
             string reply = opcode switch
@@ -40,11 +38,12 @@ while (true)
                 break;
             }
 
-            byte[] data = Encoding.UTF8.GetBytes(reply);
-            BinaryPrimitives.WriteInt32LittleEndian(header, opcode == 3 ? 4 : 1);
-            BinaryPrimitives.WriteInt32LittleEndian(header.AsSpan(4), data.Length);
-            stream.Write(header);
-            stream.Write(data);
+            // One write, as the client reads a frame whole.
+            byte[] frame = new byte[8 + Encoding.UTF8.GetByteCount(reply)];
+            BinaryPrimitives.WriteInt32LittleEndian(frame, opcode == 3 ? 4 : 1);
+            BinaryPrimitives.WriteInt32LittleEndian(frame.AsSpan(4), frame.Length - 8);
+            Encoding.UTF8.GetBytes(reply, frame.AsSpan(8));
+            stream.Write(frame);
         }
     }
     catch (IOException)
