@@ -30,8 +30,7 @@ public class DiscordRPcTests : IDisposable
     public void InitializeRPC_SignedIn()
     {
         // 2030-06-15 10:00 UTC: that date from UTC-10 to UTC+13.
-        Subscription subscription = new Subscription { expiry = "1907748000" };
-        KeyAuthApp.user_data = new UserData { username = "ana", subscriptions = new[] { subscription } };
+        KeyAuthApp.user_data = new UserData { username = "ana", subscriptions = new[] { new Subscription { expiry = "1907748000" } } };
         DiscordRPc.InitializeRPC();
 
         Assert.Equal("User : ana", DiscordRPc.client.CurrentPresence.Details);
