@@ -1,7 +1,6 @@
 using DiscordRPC;
 using ESC_BRUTAL_V1.LOGIN;
 using System;
-using System.Runtime.CompilerServices;
 
 namespace GALROTIX
 {
