@@ -77,8 +77,8 @@ namespace GALROTIX
                 // Needs at least one subscription, and long.Parse throws if expiry is not plain
                 // digits.
                 string expirytimestamp = KeyAuthApp.user_data.subscriptions[0].expiry;
-                long unixTimeMilliseconds = long.Parse(expirytimestamp);
-                DateTime expiryDate = UnixTimeToDateTime(unixTimeMilliseconds);
+                long unixTimeSeconds = long.Parse(expirytimestamp);
+                DateTime expiryDate = UnixTimeToDateTime(unixTimeSeconds);
                  
                 presence.Details = $"User : {username}";  // Username as the main status
                 presence.State = $"Expiry Date: {expiryDate:yyyy-MM-dd}"; // Expiry date as part of the status
