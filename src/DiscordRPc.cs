@@ -94,10 +94,9 @@ namespace GALROTIX
 
         private static DateTime UnixTimeToDateTime(long unixTime)
         {
-            DateTime origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // The value is counted as seconds, so 86400 gives 1970-01-02 00:00 UTC, which is then
             // shifted to local time.
-            return origin.AddSeconds(unixTime).ToLocalTime();
+            return DateTime.UnixEpoch.AddSeconds(unixTime).ToLocalTime();
         }
 
     }
